@@ -33,6 +33,8 @@ public class SkinManager : MonoBehaviour
     [SerializeField] public Button skinButton;
     [SerializeField] public GameObject skinFinger;
 
+    public List<IconShop> allIconShops;
+
     /// <summary>
     /// Unlocked ids stored as "_id_" tokens appended to one string; the default "_0_" means skin 0
     /// is always owned on a fresh install.

@@ -9,7 +9,7 @@ using DG.Tweening;
 /// Singleton driving the menu, second-chance, end panels and the in-game level, score and gold
 /// labels.
 /// </summary>
-public class UIController : MonoBehaviour
+public partial class UIController : MonoBehaviour
 {
     public GameObject menuPanel;
     public GameObject secondChancePanel;

@@ -6,15 +6,13 @@ using GeneralPurposeBridge.Bridge;
 using TMPro;
 using GameAnalyticsSDK;
 
-public class UIController : MonoBehaviour
+public partial class UIController : MonoBehaviour
 {
-		public Text scoreText;
 		public Text bestScoreText;
 		public Text remainingText;
 		public TextMeshProUGUI punishmentText;
 		public TextMeshProUGUI coinCountText;
 		public TextMeshProUGUI levelStationText;
-		public TextMeshProUGUI levelText;
 		public GameObject gameOverPanel;
 		public GameObject mainMenuPanel;
 		public GameObject gameUI;
@@ -40,15 +38,6 @@ public class UIController : MonoBehaviour
 		public GameObject sliderToChooseStation;
 
 		private int[] chancesSpace = new int[5];
-
-		public static UIController instance;
-
-		public bool canUseSecondChanceButton = false;
-
-		void Awake ()
-		{
-				instance = this;
-		}
 
 		void Start ()
 		{
@@ -109,40 +98,12 @@ public class UIController : MonoBehaviour
 				PlayerPrefs.SetString ("LEAVE_TIME", System.DateTime.Now.Date.ToString ());
 		}
 
-		public void SetRemainingCountText (int towerCount, int station)
-		{
-				string stationText = string.Empty;
-				if (station == 1) {
-						stationText = " STATION";
-				} else if (station == 2) {
-						stationText = "ND STATION";
-				} else if (station == 3) {
-						stationText = "TH STATION";
-				}
-
-				if (towerCount <= 0)
-						remainingText.text = "All towers \n destroyed !";
-				else
-						remainingText.text = towerCount + " tower" + (towerCount > 1 ? "s" : "") + " left \n in " + station + stationText;
-		}
-
-		public void ChangeScoreText (int score)
-		{
-				scoreText.text = "SCORE : " + score;
-		}
-
 		public void StartButtonClicked ()
 		{
 				GameController.instance.StartGame ();
 				mainMenuPanel.SetActive (false);
 				gameUI.SetActive (true);
 				gameOverPanel.SetActive (false);
-		}
-
-		public void showStagePassed ()
-		{
-				gameUI.SetActive (false);
-				stagePassedPanel.SetActive (true);
 		}
 
 		public void continueNextStation ()
@@ -153,20 +114,9 @@ public class UIController : MonoBehaviour
 		}
 
 
-		public void GameOver ()
-		{
-				Debug.Log ("Player Lost !");
-				int currentBestScore = PlayerPrefs.GetInt ("BEST_SCORE", 0);
-				if (int.Parse (scoreText.text.Substring (8)) > currentBestScore) {
-						updateBestScoreTextWithValue (int.Parse (scoreText.text.Substring (8)));
-						leaderboard.GetComponent<leaderboard> ().AddScore ();
-				}
-				gameOverPanel.SetActive (true);
-		}
-
 		public void updateBestScoreTextWithValue (int value)
 		{
-				PlayerPrefs.SetInt ("BEST_SCORE", int.Parse (scoreText.text.Substring (8)));
+				PlayerPrefs.SetInt ("BEST_SCORE", int.Parse (scoreText.text.Substring (0)));
 				bestScoreText.text = "BEST : " + value;
 		}
 
@@ -185,7 +135,7 @@ public class UIController : MonoBehaviour
 				#if UNITY_ANDROID
 				GameAnalytics.NewDesignEvent ("GAEvent:SHOWCLICKED_PUNISH", 1f);
 				AdvManager.instance.showVideo ();
-				punishmentText.text = ((int.Parse (punishmentText.text.Substring (6, punishmentText.text.Length - 7))) + 1) + " TIMES";
+				punishmentText.text = ((int.Parse (punishmentText.text.Substring (0, punishmentText.text.Length - 6))) + 1) + " TIMES";
 				#endif
 		}
 
@@ -202,29 +152,6 @@ public class UIController : MonoBehaviour
 				gameUI.SetActive (true);
 		}
 
-		public void UpdateGoldCount ()
-		{
-				coinCountText.text = GameController.instance.GoldCount.ToString ();
-		}
-
-		public void SetLevelStation (int station)
-		{
-				int index = 0;
-				if (station == 2) {
-						index = 2;
-				} else if (station == 3) {
-						index = 3;
-				}
-				levelStationText.text = levelStations.transform.GetChild (index).GetComponent<TextMeshProUGUI> ().text;
-		}
-
-		public void SetLevelText (int level)
-		{
-				levelText.text = GetLevelText (level);
-		}
-
-
-
 		public void showPunishTextWithType (int kindOflocalNotificationPunish)
 		{
 				switch (kindOflocalNotificationPunish) {
@@ -240,30 +167,6 @@ public class UIController : MonoBehaviour
 
 				default:
 						punishmentText.text = "1 TIMES";
-						break;
-				}
-		}
-
-		public void SetLevelPoints (int stageCount)
-		{
-				switch (stageCount) {
-				case (1):
-						secondPointImage.SetActive (false);
-						thirdPointImage.SetActive (false);
-						levelStations.transform.GetChild (1).gameObject.SetActive (false);
-						levelStations.transform.GetChild (2).gameObject.SetActive (false);
-						break;
-				case (2):
-						secondPointImage.SetActive (true);
-						thirdPointImage.SetActive (false);
-						levelStations.transform.GetChild (1).gameObject.SetActive (true);
-						levelStations.transform.GetChild (2).gameObject.SetActive (false);
-						break;
-				case (3):
-						secondPointImage.SetActive (true);
-						thirdPointImage.SetActive (true);
-						levelStations.transform.GetChild (1).gameObject.SetActive (true);
-						levelStations.transform.GetChild (2).gameObject.SetActive (true);
 						break;
 				}
 		}
@@ -368,16 +271,6 @@ public class UIController : MonoBehaviour
 				GameController.instance.secondChanceUsed ();
 		}
 
-		public void GoToMainMenu ()
-		{
-				gameUI.SetActive (false);
-				gameOverPanel.SetActive (false);
-				stagePassedPanel.SetActive (false);
-				mainMenuPanel.SetActive (true);
-				libraryPanel.SetActive (false);
-				DailyRewardManager.Instance.setLoadingState (false);
-		}
-
 		public void ShowStorePanel (bool value)
 		{
 				if (value) {
@@ -412,7 +305,7 @@ public class UIController : MonoBehaviour
 				if (state) {
 						mainMenuPanel.SetActive (false);
 						libraryPanel.SetActive (true);
-						libraryPanel.GetComponent<LibraryController> ().ShowDrones ();
+						SkinManager.instance.dronesPanelButtonClicked ();
 				} else {
 						mainMenuPanel.SetActive (true);
 						libraryPanel.SetActive (false);

@@ -350,7 +350,9 @@ namespace UnityEngine
             foreach (var child in g.transform.children.ToList()) Wake(child.gameObject);
         }
 
-        internal static MethodInfo Method(Type type, string name) => type.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        /// <summary>The method of that name, private ones of base classes too.</summary>
+        internal static MethodInfo Method(Type type, string name) =>
+            type == null ? null : type.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) ?? Method(type.BaseType, name);
 
         /// <summary>A message by name, private methods too; an IEnumerator result runs as a coroutine.</summary>
         public static void Send(MonoBehaviour b, string message, params object[] args)

@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public enum LoopType { Restart, Yoyo }
+    public enum LoopType { Yoyo }
 
     public class Tween
     {
@@ -15,7 +15,6 @@ namespace DG.Tweening
         readonly float duration;
         float elapsed;
         int loops = 1;
-        LoopType loopType;
         Action onComplete;
 
         internal Tween(float duration, Action<float> apply)
@@ -28,7 +27,6 @@ namespace DG.Tweening
         public Tween SetLoops(int loops, LoopType loopType)
         {
             this.loops = loops;
-            this.loopType = loopType;
             return this;
         }
 
@@ -48,8 +46,8 @@ namespace DG.Tweening
             elapsed += deltaTime;
             int loop = Math.Min((int)(elapsed / duration), loops - 1);
             float progress = Math.Min(elapsed / duration - loop, 1);
-            // A yoyo loop of odd index runs backwards.
-            apply(loopType == LoopType.Yoyo && loop % 2 == 1 ? 1 - progress : progress);
+            // Loops are yoyo, the only kind the scripts ask for: one of odd index runs backwards.
+            apply(loop % 2 == 1 ? 1 - progress : progress);
             if (elapsed < duration * loops) return;
             all.Remove(this);
             onComplete?.Invoke();

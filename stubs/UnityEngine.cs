@@ -38,7 +38,6 @@ namespace UnityEngine
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 a, float f) => new Vector3(a.x * f, a.y * f, a.z * f);
-        public static Vector3 operator *(float f, Vector3 a) => a * f;
         public override string ToString() => $"({x:0.##}, {y:0.##}, {z:0.##})";
     }
 
@@ -105,7 +104,7 @@ namespace UnityEngine
             set { path = value; data = File.Exists(value) ? File.ReadAllLines(value).Select(l => l.Split('\t', 2)).ToDictionary(p => p[0], p => p[1]) : new Dictionary<string, string>(); }
         }
         static void Put(string key, string value) { data[key] = value; Save(); }
-        public static void Save() => File.WriteAllLines(path, data.Select(p => p.Key + "\t" + p.Value));
+        static void Save() => File.WriteAllLines(path, data.Select(p => p.Key + "\t" + p.Value));
         public static int GetInt(string key, int defaultValue = 0) => data.TryGetValue(key, out var v) && v[0] == 'i' ? int.Parse(v.Substring(1)) : defaultValue;
         public static string GetString(string key, string defaultValue = "") => data.TryGetValue(key, out var v) && v[0] == 's' ? v.Substring(1) : defaultValue;
         public static void SetInt(string key, int value) => Put(key, "i" + value);

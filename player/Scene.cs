@@ -169,7 +169,7 @@ public static class Scene
         Btn("HomeButton", end, ui.homeButtonClicked, "HOME");
         Btn("NewGameButton", end, ui.YeniOyunAcButtonClicked, "NEW GAME");
         Btn("RestartButton", end, ui.GameRestarted, "RESTART");
-        ui.secondChanceButton = Btn("OldSecondChanceButton", end, ui.SecondChanceUsed, "CONTINUE (AD)");
+        Btn("OldSecondChanceButton", end, ui.SecondChanceUsed, "CONTINUE (AD)");
 
         ui.stagePassedPanel = Panel("StagePassedPanel", canvas, false);
         Btn("ContinueButton", ui.stagePassedPanel.transform, ui.continueNextStation, "CONTINUE");

@@ -427,8 +427,8 @@ namespace UnityEngine
         /// collider is a trigger, else OnCollisionEnter, to both objects.</summary>
         static void Physics()
         {
-            foreach (var body in FindObjects<Rigidbody>()) body.transform.position += body.velocity * Time.deltaTime;
-            var colliders = FindObjects<SphereCollider>();
+            foreach (var body in Object.FindObjectsOfType<Rigidbody>()) body.transform.position += body.velocity * Time.deltaTime;
+            var colliders = Object.FindObjectsOfType<SphereCollider>();
             var touching = new HashSet<(Collider, Collider)>();
             foreach (var a in colliders.Where(c => c.GetComponent<Rigidbody>() != null))
                 foreach (var b in colliders)
@@ -450,8 +450,6 @@ namespace UnityEngine
                 }
             contacts = touching;
         }
-
-        static List<T> FindObjects<T>() => Object.FindObjectsOfType<T>().ToList();
 
         /// <summary>Instantiate: the prefab's objects and components copied, with references inside it
         /// pointed at the copies.</summary>

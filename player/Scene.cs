@@ -21,6 +21,7 @@ public static class Scene
         Engine.Reset();
         PlayerPrefs.file = Environment.GetEnvironmentVariable("PREFS_FILE") ?? "playerprefs.txt";
         Application.identifier = Environment.GetEnvironmentVariable("APP_IDENTIFIER") ?? AppIdentifier;
+        Debug.isDebugBuild = Environment.GetEnvironmentVariable("DEVELOPMENT_BUILD") == "1";
         UIController ui = null;
         var towerMat1 = new Material(Color.white) { name = "TowerMat1" };
         var towerMat2 = new Material(Color.white) { name = "TowerMat2" };

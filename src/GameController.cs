@@ -126,12 +126,12 @@ public class GameController : MonoBehaviour
 		// Update is called once per frame
 		void Update ()
 		{
-				if (Input.GetKeyDown (KeyCode.Z)) {
+				if (Debug.isDebugBuild && Input.GetKeyDown (KeyCode.Z)) {
 						PlayerPrefs.DeleteAll ();
 						UIController.instance.UpdateGoldCount ();
 				}
 
-				if (Input.GetKeyDown (KeyCode.W)) {
+				if (Debug.isDebugBuild && Input.GetKeyDown (KeyCode.W)) {
 						GoldCount += 50;
 						UIController.instance.UpdateGoldCount ();
 				}

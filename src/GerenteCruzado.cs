@@ -122,10 +122,14 @@ public class GerenteCruzado : MonoBehaviour
 						return;
 				}
 				isShown = true;
+				if (sprite != null) {
+						Destroy (sprite);
+				}
 				sprite = Sprite.Create (picture, new Rect (0f, 0f, picture.width, picture.height), new Vector2 (0.5f, 0.5f));
 				image.sprite = sprite;
 				inView = true;
 
+				image.GetComponent<Button> ().onClick.RemoveAllListeners ();
 				image.GetComponent<Button> ().onClick.AddListener (() => {
 						//reklam acilir
 						inView = false;

@@ -116,7 +116,7 @@ public partial class UIController : MonoBehaviour
 
 		public void updateBestScoreTextWithValue (int value)
 		{
-				PlayerPrefs.SetInt ("BEST_SCORE", int.Parse (scoreText.text.Substring (0)));
+				PlayerPrefs.SetInt ("BEST_SCORE", value);
 				bestScoreText.text = "BEST : " + value;
 		}
 
@@ -147,7 +147,7 @@ public partial class UIController : MonoBehaviour
 				GameController.instance.resetScore ();
 				GameController.instance.DestroyAllTowers ();
 				GameController.instance.SetupTower (PlatformController.instance.point1.position);
-				updateBestScoreTextWithValue (0);
+				updateBestScoreTextWithValue (BEST_SCORE);
 				gameOverPanel.SetActive (false);
 				gameUI.SetActive (true);
 		}
@@ -225,7 +225,7 @@ public partial class UIController : MonoBehaviour
 		string returnRomans (int l)
 		{
 				// method is returning 1,2,3,4 of LEVEL ++
-				int i = (l - 20) % 15;
+				int i = (l - 21) % 15;
 				if (i == 0)
 						return "I";
 				if (i == 1)

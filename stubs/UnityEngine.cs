@@ -72,7 +72,11 @@ namespace UnityEngine
 
     public static class Time { public static float time, deltaTime; }
     public static class Screen { public static int height = 1920; }
-    public static class Debug { public static void Log(object message) => Console.WriteLine(message); }
+    public static class Debug
+    {
+        public static bool isDebugBuild;
+        public static void Log(object message) => Console.WriteLine(message);
+    }
 
     public static class Application
     {
@@ -123,7 +127,7 @@ namespace UnityEngine
     {
         public string name;
         public static GameObject Instantiate(GameObject original) => Engine.Clone(original);
-        public static void Destroy(GameObject obj) => obj.MarkDestroyed();
+        public static void Destroy(Object obj) => (obj as GameObject)?.MarkDestroyed();
         public static T[] FindObjectsOfType<T>() => Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
     }
 

@@ -94,9 +94,14 @@ public class CoreTests : GameTest
     }
 
     [Fact]
-    public void DebugKeysAddGoldAndClearSavedData()
+    public void DebugKeysAddGoldAndClearSavedDataInADevelopmentBuildOnly()
     {
         Start(("lastLevel", 4));
+        Run("key W", "key Z");
+        Assert.Equal("0", Text("Gold"));
+        Assert.True(PlayerPrefs.HasKey("lastLevel"));
+        System.Environment.SetEnvironmentVariable("DEVELOPMENT_BUILD", "1");
+        Start();
         Run("key W");
         Assert.Equal("50", Text("Gold"));
         Run("key Z");

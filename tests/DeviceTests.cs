@@ -35,6 +35,9 @@ public class DeviceTests : GameTest
             Run("click AdIcon", "click CloseAdButton");
             Assert.Contains("[url opened] https://store.example/apps/com.example.blockrunner", Log);
             Assert.False(Shown("AdBanner"));
+            GerenteCruzado.instance.ShowAd();
+            Run("click AdImage");
+            Assert.Equal(3, Log.Split("[url opened] https://store.example/apps/com.example.blockrunner").Length);
         }
         using (AdServer("--paused"))
         {

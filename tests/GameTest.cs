@@ -21,6 +21,7 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9");
         Environment.SetEnvironmentVariable("APP_IDENTIFIER", null);
         Environment.SetEnvironmentVariable("LAUNCH_NOTIFICATION", null);
+        Environment.SetEnvironmentVariable("DEVELOPMENT_BUILD", null);
         Console.SetOut(log);
     }
 

@@ -80,8 +80,8 @@ public class OlderMenuTests : GameTest
         Assert.Equal(GameState.InGame, GameController.gameState);
         Run("hold 1", "click RestartButton");
         Assert.True(GameController.CanShoot && Shown("HUD") && !Shown("EndPanel"));
-        Assert.Equal("BEST : 0", Text("BestScore"));
-        Assert.Equal(0, PlayerPrefs.GetInt("BEST_SCORE"));
+        Assert.Equal("BEST : 9", Text("BestScore"));
+        Assert.Equal(9, PlayerPrefs.GetInt("BEST_SCORE"));
         Run("hold 1", "click NewGameButton");
         Assert.True(!Shown("EndPanel") && !Shown("MenuPanel"));
         Assert.Equal(GameState.Menu, GameController.gameState);

@@ -11,6 +11,7 @@ public class SkinTests : GameTest
     [Fact]
     public void GridsAreBuiltFromSavedDataWithTabsFingerHintAndNoShootingWhileOpen()
     {
+        System.Environment.SetEnvironmentVariable("DEVELOPMENT_BUILD", "1");
         Start(("LAST_SELECTED_DRONES_SKIN_GRID_ITEM", 2), ("UNLOCKED_DRONES_SKINS", "_0__2_"));
         Assert.Equal(8, Engine.objects.Count(g => g.GetComponent<FireSkinGridItem>() != null && !g.isPrefab));
         Assert.Equal(new[] { false, false, true }, new[] { 0, 1, 2 }.Select(i => Get<DronesSkinGridItem>("DroneSkin" + i).selectedMark.activeSelf));

@@ -105,7 +105,7 @@ public class GameController : MonoBehaviour
 				UIController.instance.SetLevelPoints (currentLevelInfo.stages.Count);
 
 				SetupTower (PlatformController.instance.point1.position);
-				ThemeController.instance.ChooseRandomLevelBG (CurrentLevel);
+				ThemeController.instance.ChooseLevelBG (CurrentLevel);
 
 				BlockController.instance.Yerlestir (PlatformController.instance.point1.position);
 				BlockController.instance.arrangeBlocks (currentLevelInfo, station);
@@ -142,7 +142,7 @@ public class GameController : MonoBehaviour
 		/// </summary>
 		public void SetupTower (Vector3 position)
 		{
-				ThemeController.instance.ChooseRandomThemeForOneLevel (CurrentLevel);
+				ThemeController.instance.ChooseThemeForLevel (CurrentLevel);
 				// station is 1-based, while stages is 0-based.
 				var tower_count = currentLevelInfo.stages [station - 1].towerCount;
 				var default_y = 5.18f;

@@ -27,10 +27,10 @@ public class ThemeController : MonoBehaviour
         instance = this;
     }
 
-    public void ChooseRandomThemeForOneLevel(int currentLevel)
+    public void ChooseThemeForLevel(int currentLevel)
     {
-        // Picks by level modulo theme count rather than at random: with 4 themes, level 6 uses
-        // themes[2]. An empty list throws.
+        // Picks by level modulo theme count: with 4 themes, level 6 uses themes[2]. An empty
+        // list throws.
         selectedTheme = themes[currentLevel % themes.Count];
 
         // Writes into shared material assets, so every renderer using these materials changes
@@ -40,7 +40,7 @@ public class ThemeController : MonoBehaviour
         obtacleMat1.color = selectedTheme.obstacleColor1;
         obtacleMat2.color = selectedTheme.obstacleColor2;
     }
-    public void ChooseRandomLevelBG(int currentLevel)
+    public void ChooseLevelBG(int currentLevel)
     {
         // Same modulo rotation: with 3 backgrounds, level 7 shows bgs[1].
         bg.sprite = bgs[currentLevel % bgs.Count];

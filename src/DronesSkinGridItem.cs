@@ -13,7 +13,7 @@ public class DronesSkinGridItem : SkinGridItem
 
     protected override void select()
     {
-        SkinManager.instance.fireSkinSelected(this);
+        SkinManager.instance.dronesSkinSelected(this);
     }
 
     protected override void buy()

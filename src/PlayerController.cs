@@ -54,12 +54,12 @@ public class PlayerController : MonoBehaviour
 						// area for UI. Shots are spaced more than 0.05 s apart, so there are at
 						// most about 20 per second.
 						if (Input.mousePosition.y < Screen.height * 0.75f && _time - _lastShootTime > 0.05f) {
-								SHOOOOOOOOT ();
+								Shoot ();
 						}
 				}
 		}
 
-		void SHOOOOOOOOT ()
+		void Shoot ()
 		{
 
 				//mermi yarat ve firlat

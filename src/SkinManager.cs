@@ -177,9 +177,9 @@ public class SkinManager : MonoBehaviour
         fireSkinGridItem.setSelected(true);
     }
     /// <summary>
-    /// Drone overload of the same name; also tells the player to swap its drone visuals.
+    /// The drone counterpart of fireSkinSelected; also tells the player to swap its drone visuals.
     /// </summary>
-    public void fireSkinSelected(DronesSkinGridItem dronesSkinGridItem)
+    public void dronesSkinSelected(DronesSkinGridItem dronesSkinGridItem)
     {
         LAST_SELECTED_DRONES_SKIN_GRID_ITEM = dronesSkinGridItem.dronesSkinGridItemId;
         foreach (DronesSkinGridItem _dronesSkinGridItem in dronesSkinGridItemList)
@@ -203,7 +203,7 @@ public class SkinManager : MonoBehaviour
     public void dronesSkinBought(DronesSkinGridItem dronesSkinGridItem, int prizeToBuy)
     {
         UNLOCKED_DRONES_SKINS = UNLOCKED_DRONES_SKINS + "_" + dronesSkinGridItem.dronesSkinGridItemId + "_";
-        fireSkinSelected(dronesSkinGridItem);
+        dronesSkinSelected(dronesSkinGridItem);
         GameController.instance.spendGold(prizeToBuy);
 
         GameAnalyticsSDK.GameAnalytics.NewDesignEvent("GAEvent:DRONES_SKIN_BOUGHT_" + dronesSkinGridItem.dronesSkinGridItemId, 1f);

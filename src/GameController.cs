@@ -110,7 +110,7 @@ public class GameController : MonoBehaviour
 				BlockController.instance.Yerlestir (PlatformController.instance.point1.position);
 				BlockController.instance.arrangeBlocks (currentLevelInfo, station);
 
-				UIController.instance.SetLevelStation (1);
+				UIController.instance.SetLevelStation (station);
 				UIController.instance.SetLevelText (CurrentLevel);
 		}
 

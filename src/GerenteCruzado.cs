@@ -39,7 +39,7 @@ public class GerenteCruzado : MonoBehaviour
 				#if UNITY_ANDROID
 				platform = "android";
 				#endif
-				WWW www = new WWW (Uri.EscapeUriString (ADV_URL_PART + string.Empty + platform));
+				WWW www = new WWW (Uri.EscapeUriString (ADV_URL_PART + platform));
 
 				yield return www;
 
@@ -160,7 +160,7 @@ public class GerenteCruzado : MonoBehaviour
 				} else {
 						double result = (scroolWidth / picRatio);
 
-						ResizeRect ((float)scroolWidth, (float)result);
+						ResizeRect (scroolWidth, (float)result);
 				}
 		}
 

@@ -90,8 +90,7 @@ public class NotificationController : MonoBehaviour
 
 		int GetCurrentNotificationID ()
 		{
-				int id = PlayerPrefs.GetInt ("currentNotificationID", 0);
-				return id;
+				return PlayerPrefs.GetInt ("currentNotificationID", 0);
 		}
 
 		void SaveNotificationID (int id)

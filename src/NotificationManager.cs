@@ -68,8 +68,8 @@ public class NotificationManager : MonoBehaviour
 
 		void SetHourlyNotification ()
 		{
-				double requiredSeconds = 100;
+				int requiredSeconds = 100;
 
-				SetNotification ("Your hourly bonus is ready", (int)requiredSeconds);
+				SetNotification ("Your hourly bonus is ready", requiredSeconds);
 		}
 }

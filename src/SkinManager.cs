@@ -80,7 +80,7 @@ public class SkinManager : MonoBehaviour
         // entries or indexing throws.
         for (int i = 0; i < 8; i++)
         {
-            GameObject tempFireSkinPrefab = Instantiate(fireSkinGridItemPrefab) as GameObject;
+            GameObject tempFireSkinPrefab = Instantiate(fireSkinGridItemPrefab);
             // Scale is reset after reparenting because SetParent keeps world scale, which would
             // otherwise shrink or stretch items under a scaled canvas.
             tempFireSkinPrefab.transform.SetParent(fireSkinGridItemParent);
@@ -104,7 +104,7 @@ public class SkinManager : MonoBehaviour
 
         for (int i = 0; i < 8; i++)
         {
-            GameObject tempDronesSkinPrefab = Instantiate(dronesSkinGridItemPrefab) as GameObject;
+            GameObject tempDronesSkinPrefab = Instantiate(dronesSkinGridItemPrefab);
             tempDronesSkinPrefab.transform.SetParent(dronesSkinGridItemParent);
             tempDronesSkinPrefab.transform.localScale = Vector2.one;
             DronesSkinGridItem dronesSkinGridItem = tempDronesSkinPrefab.GetComponent<DronesSkinGridItem>();
@@ -150,7 +150,7 @@ public class SkinManager : MonoBehaviour
     {
         // Orange (255,120,0) marks the active tab; black marks the inactive one.
         dronesPanelButtonText.color = new Color(255f / 255f, 120f / 255f, 0 / 255f);
-        firesPanelButtonText.color = new Color(0f / 255f, 0f / 255f, 0f / 255f, 255f / 255f);
+        firesPanelButtonText.color = Color.black;
         dronesPanel.SetActive(true);
         firesPanel.SetActive(false);
     }
@@ -158,7 +158,7 @@ public class SkinManager : MonoBehaviour
     public void firesPanelButtonClicked()
     {
         firesPanelButtonText.color = new Color(255f / 255f, 120f / 255f, 0 / 255f);
-        dronesPanelButtonText.color = new Color(0f / 255f, 0f / 255f, 0f / 255f, 255f / 255f);
+        dronesPanelButtonText.color = Color.black;
         dronesPanel.SetActive(false);
         firesPanel.SetActive(true);
     }

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Build issue: jobs 1-8.</summary>
+/// <summary>The start, shooting, stations, game over and the debug keys.</summary>
 public class CoreTests : GameTest
 {
     [Fact]

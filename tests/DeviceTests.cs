@@ -5,7 +5,7 @@ using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Local reminders (job 19) and the cross-promotion banner (job 20).</summary>
+/// <summary>Local reminders and the cross-promotion banner.</summary>
 public class DeviceTests : GameTest
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Older menu screens of UIController.cs: jobs 21-28.</summary>
+/// <summary>The older menu screens and buttons of UIController.cs.</summary>
 public class OlderMenuTests : GameTest
 {
     [Fact]

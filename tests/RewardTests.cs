@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Rewards issue: jobs 9-13 and 18.</summary>
+/// <summary>Rewards, rewarded ads, the end screens and the rate-us panel.</summary>
 public class RewardTests : GameTest
 {
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Skin shop issue: jobs 14-17.</summary>
+/// <summary>The skin shop: grids, tabs, the finger hint, selecting and buying.</summary>
 public class SkinTests : GameTest
 {
     static bool Pressable(string item) => Get<Button>(item).interactable;

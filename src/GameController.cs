@@ -175,7 +175,7 @@ public class GameController : MonoBehaviour
 						}
 
 						// Each piece sits at y = 5.18 + i * 0.11; for example, i = 3 gives 5.51.
-						p.transform.position = new Vector3 (position.x, default_y + (i * (diffY)), position.z);
+						p.transform.position = new Vector3 (position.x, default_y + i * diffY, position.z);
 						parcaListesi.Add (p);
 
 						p.GetComponent<Parca> ().init (random);
@@ -310,7 +310,7 @@ public class GameController : MonoBehaviour
 		public void DestroyAllTowers ()
 		{
 				while (parcaListesi.Count > 0) {
-						Destroy (parcaListesi [0].gameObject);
+						Destroy (parcaListesi [0]);
 						parcaListesi.RemoveAt (0);
 				}
 		}
